@@ -80,13 +80,13 @@ namespace UserModule_NONVOLATILE_INTERLOCK_REV_1
                     if (Functions.TestForTrue  ( (Functions.BoolToInt (_SplusNVRAM.X[ __FN_FORLOOP_VAL__1 ] == 1))  ) ) 
                         { 
                         __context__.SourceCodeLine = 170;
-                        INTERLOCK[ __FN_FORLOOP_VAL__1 ] . Value = (uint) ( 1 ) ; 
+                        INTERLOCK[ __FN_FORLOOP_VAL__1 ] . Value = 1 ; 
                         } 
                     
                     else 
                         { 
                         __context__.SourceCodeLine = 174;
-                        INTERLOCK[ __FN_FORLOOP_VAL__1 ] . Value = (uint) ( 0 ) ; 
+                        INTERLOCK[ __FN_FORLOOP_VAL__1 ] . Value = 0 ; 
                         } 
                     
                     __context__.SourceCodeLine = 166;
@@ -109,7 +109,7 @@ namespace UserModule_NONVOLATILE_INTERLOCK_REV_1
             SignalEventArgs __SPlusTempEventInfo__ = (SignalEventArgs)__EventInfo__;
             SplusExecutionContext __context__ = SplusThreadStartCode(__SPlusTempEventInfo__);
             __context__.SourceCodeLine = 181;
-            Functions.SetArray ( INTERLOCK , (int)( 0 )) ; 
+            Functions.SetArray ( INTERLOCK , 0 ) ; 
             
             
         }
@@ -128,13 +128,13 @@ object INPUT_OnPush_2 ( Object __EventInfo__ )
         SignalEventArgs __SPlusTempEventInfo__ = (SignalEventArgs)__EventInfo__;
         SplusExecutionContext __context__ = SplusThreadStartCode(__SPlusTempEventInfo__);
         __context__.SourceCodeLine = 186;
-        Functions.SetArray ( ref _SplusNVRAM.X , (ushort)( 0 ) ) ; 
+        Functions.SetArray ( ref _SplusNVRAM.X , 0 ) ; 
         __context__.SourceCodeLine = 187;
-        Functions.SetArray ( INTERLOCK , (int)( 0 )) ; 
+        Functions.SetArray ( INTERLOCK , 0 ) ; 
         __context__.SourceCodeLine = 188;
-        _SplusNVRAM.X [ Functions.GetLastModifiedArrayIndex( __SPlusTempEventInfo__) ]  = (ushort) ( 1 ) ; 
+        _SplusNVRAM.X [ Functions.GetLastModifiedArrayIndex( __SPlusTempEventInfo__) ]  = 1 ; 
         __context__.SourceCodeLine = 189;
-        INTERLOCK [ Functions.GetLastModifiedArrayIndex( __SPlusTempEventInfo__) ]  . Value = (uint) ( 1 ) ; 
+        INTERLOCK [ Functions.GetLastModifiedArrayIndex( __SPlusTempEventInfo__) ]  . Value = 1 ; 
         
         
     }
