@@ -71,22 +71,19 @@ namespace UserModule_NONVOLATILE_INTERLOCK_REV_1
                 SignalEventArgs __SPlusTempEventInfo__ = (SignalEventArgs)__EventInfo__;
                 SplusExecutionContext __context__ = SplusThreadStartCode(__SPlusTempEventInfo__);
                 __context__.SourceCodeLine = 166;
-                ushort __FN_FORSTART_VAL__1 = (ushort) ( 1 ) ;
-                ushort __FN_FOREND_VAL__1 = (ushort)( 128 ) ;
-                int __FN_FORSTEP_VAL__1 = (int)( 1 ) ;
-                for ( ushort __FN_FORLOOP_VAL__1 = __FN_FORSTART_VAL__1; (__FN_FORSTEP_VAL__1 > 0)  ? ( (__FN_FORLOOP_VAL__1  >= __FN_FORSTART_VAL__1) && (__FN_FORLOOP_VAL__1 <= __FN_FOREND_VAL__1) ) : ( (__FN_FORLOOP_VAL__1  <= __FN_FORSTART_VAL__1) && (__FN_FORLOOP_VAL__1 >= __FN_FOREND_VAL__1) ) ; __FN_FORLOOP_VAL__1  += (ushort)__FN_FORSTEP_VAL__1) 
+                for ( ushort i = 1; i <= 128; i++ ) 
                     { 
                     __context__.SourceCodeLine = 168;
-                    if (Functions.TestForTrue  ( (Functions.BoolToInt (_SplusNVRAM.X[ __FN_FORLOOP_VAL__1 ] == 1))  ) ) 
+                    if (Functions.TestForTrue  ( (Functions.BoolToInt (_SplusNVRAM.X[ i ] == 1))  ) ) 
                         { 
                         __context__.SourceCodeLine = 170;
-                        INTERLOCK[ __FN_FORLOOP_VAL__1 ] . Value = 1 ; 
+                        INTERLOCK[ i ] . Value = 1 ; 
                         } 
                     
                     else 
                         { 
                         __context__.SourceCodeLine = 174;
-                        INTERLOCK[ __FN_FORLOOP_VAL__1 ] . Value = 0 ; 
+                        INTERLOCK[ i ] . Value = 0 ; 
                         } 
                     
                     __context__.SourceCodeLine = 166;
